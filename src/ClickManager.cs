@@ -81,7 +81,7 @@ public class ClickManager {
 
 		foreach (GameObject item in potentialClickedItems)
 		{
-			if (item == CurrentObject)
+			if (item == CurrentObject.gameObject)
 			{
 				return true;
 			}

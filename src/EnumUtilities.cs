@@ -40,3 +40,13 @@ public enum MinimapCameraSurroundPosition
 	Up = 2,
 	Down = -2
 }
+
+/// <summary>
+/// The level scene's name is the level name followed by one of these, e.g. "GrassSmall".
+/// </summary>
+public enum LevelSize
+{
+	Small,
+	Medium,
+	Large
+}

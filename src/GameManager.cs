@@ -404,7 +404,7 @@ public class GameManager : MonoBehaviour
         Difficulty = GameManager.GetDifficulty();
 
         // The scene name is the level name followed by the size enum's name, for example "Grass" +
-        // Short gives "GrassShort".
+        // Small gives "GrassSmall".
         UnityEngine.Application.LoadLevel(GameManager.Level + GameManager.GetLevelSize());
     }
     
@@ -578,7 +578,7 @@ public class GameManager : MonoBehaviour
 
     public static LevelSize GetDefaultLevelSize()
     {
-        return LevelSize.Short;
+        return LevelSize.Small;
     }
 
     public static void SetLevelSize(LevelSize levelSize)

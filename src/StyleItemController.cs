@@ -217,9 +217,9 @@ public class StyleItemController : MonoBehaviour
 		SetProfileItem(container.Item);
 
 		StyleItemContainer current = null;
-		// Any item type other than Body or Trail is handled as a level here, while SetProfileItem
+		// Any item type other than Skin or Trail is handled as a level here, while SetProfileItem
 		// treats any type other than Level or Trail as a skin.
-		if ( container.Item.ItemType == StyleItemType.Body )
+		if ( container.Item.ItemType == StyleItemType.Skin )
 		{
 			current = _selectedSkin;
 			_selectedSkin = container;
