@@ -359,6 +359,7 @@ public abstract class ASnake : ACharacter
 		// Subscribe before base.Start in case it applies skins, so the original look is already
 		// recorded when they expire.
 		_skinStack.OnChanged += OnSkinChanged;
+		_skinStack.OnItemTimeout += OnSkinTimeout;
 
 		base.Start();
 
