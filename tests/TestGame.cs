@@ -20,6 +20,8 @@ public static class TestGame
         Output = new StringWriter();
         Console.SetOut(Output);
         UnityEngine.Random.seed = 7;
+        Engine.SetMouse(Vector3.zero, false);
+        Engine.Frame();
         Host.Start(Path.Combine(Path.GetTempPath(), "snake-tests", Guid.NewGuid().ToString("N")));
         Engine.Errors.Clear();
     }
