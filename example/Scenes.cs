@@ -54,13 +54,13 @@ public static class Scenes
             .Set("_description", Text("Description", container.transform, 0, -0.2f, ""));
         Engine.Prefab(container);
 
-        PlayerPrefab = SnakePrefab("Player", typeof(Snake));
+        PlayerPrefab = SnakePrefab("Player", typeof(Snake), Color.white);
         PlayerPrefab.GetComponent<Snake>().Set("_biteSound", Clip("bite")).Set("_snakeDieSound", Clip("die"))
             .Set("_pickupIceBlockSound", Clip("ice")).Set("_pickupTrackSuitSound", Clip("tracksuit"))
             .Set("_addons", new[] { Data<SnakeSkinAddon>("_name", "afro",
                 "_target", Obj("Addon_Afro", PlayerPrefab.transform, 0, 0.2f, 0, typeof(MeshRenderer))) });
         Engine.Prefab(PlayerPrefab);
-        EnemyPrefab = Engine.Prefab(SnakePrefab("Enemy", typeof(EnemySnake)));
+        EnemyPrefab = Engine.Prefab(SnakePrefab("Enemy", typeof(EnemySnake), new Color(1, 0.3f, 0.3f)));
 
         PickupPrefabs = new APickup[]
         {
@@ -90,15 +90,15 @@ public static class Scenes
     }
 
     /// <summary>A snake: head renderer and collider on the root, a tail, and its body material.</summary>
-    private static GameObject SnakePrefab(string name, System.Type type)
+    private static GameObject SnakePrefab(string name, System.Type type, Color color)
     {
         GameObject snake = Obj(name, null, 0, 0, 0, typeof(MeshRenderer), typeof(BoxCollider));
         snake.GetComponent<BoxCollider>().size = new Vector3(0.3f, 1, 0.3f);
-        snake.renderer.sharedMaterial = Mat(name + "-head");
+        snake.renderer.sharedMaterial = Mat(name + "-head", color);
         GameObject tail = Obj("Tail", snake.transform, 0, 0, 0, typeof(MeshRenderer));
-        tail.renderer.sharedMaterial = Mat(name + "-tail");
+        tail.renderer.sharedMaterial = Mat(name + "-tail", color);
         snake.AddComponent(type).Set("_headRenderer", snake.renderer).Set("_tailRenderer", tail.renderer)
-            .Set("tail", tail.transform).Set("_bodyMaterial", Mat(name + "-body"));
+            .Set("tail", tail.transform).Set("_bodyMaterial", Mat(name + "-body", color));
         return snake;
     }
 

@@ -27,10 +27,12 @@ public static class TestGame
     }
 
     /// <summary>Plays the level the profile names from the main menu, past the tutorial.</summary>
-    public static Snake StartLevel(string level = "Grass", Difficulty difficulty = Difficulty.Medium, string control = "swipe")
+    public static Snake StartLevel(string level = "Grass", Difficulty difficulty = Difficulty.Medium, string control = "swipe",
+        LevelSize size = LevelSize.Small)
     {
         Start();
         GameManager.SetLevelType(level);
+        GameManager.SetLevelSize(size);
         GameManager.SetDifficulty(difficulty);
         Profile profile = ProfileManager.GetCurrentProfile();
         profile.SetProfileProperty("control-type", control);
