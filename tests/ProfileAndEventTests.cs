@@ -1,15 +1,9 @@
 using System.Globalization;
-using System.Reflection;
 using System.Threading;
 using Xunit;
 
 public class ProfileAndEventTests
 {
-    private static void ForgetLoadedProfiles()
-    {
-        typeof(ProfileManager).GetField("_profiles", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
-
     [Fact]
     public void SettingsAndProfileSurviveASaveAndAFreshLoad()
     {
@@ -22,7 +16,7 @@ public class ProfileAndEventTests
         ProfileManager.GetCurrentProfile().SetProfileProperty("volume-sfx", 0.25f);
         ProfileManager.GetCurrentProfile().AddAchievement("trail_fire");
         ProfileManager.SaveProfiles();
-        ForgetLoadedProfiles();
+        TestGame.ForgetLoadedProfiles();
 
         try
         {

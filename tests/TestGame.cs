@@ -16,14 +16,19 @@ public static class TestGame
 
     public static void Start()
     {
-        typeof(ProfileManager).GetField("_profiles", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Engine.SetMouse(Vector3.zero, false);
+        Engine.Frame();
+        ForgetLoadedProfiles();
         Output = new StringWriter();
         Console.SetOut(Output);
         UnityEngine.Random.seed = 7;
-        Engine.SetMouse(Vector3.zero, false);
-        Engine.Frame();
         Host.Start(Path.Combine(Path.GetTempPath(), "snake-tests", Guid.NewGuid().ToString("N")));
         Engine.Errors.Clear();
+    }
+
+    public static void ForgetLoadedProfiles()
+    {
+        typeof(ProfileManager).GetField("_profiles", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     /// <summary>Plays the level the profile names from the main menu, past the tutorial.</summary>
@@ -34,9 +39,13 @@ public static class TestGame
         GameManager.SetLevelType(level);
         GameManager.SetLevelSize(size);
         GameManager.SetDifficulty(difficulty);
-        Profile profile = ProfileManager.GetCurrentProfile();
-        profile.SetProfileProperty("control-type", control);
-        profile.SetProfileProperty("tutorial-version", TutorialMenu.TutorialVersion);
+        ProfileManager.GetCurrentProfile().SetProfileProperty("control-type", control);
+        return StartLevelFromMenu();
+    }
+
+    public static Snake StartLevelFromMenu()
+    {
+        ProfileManager.GetCurrentProfile().SetProfileProperty("tutorial-version", TutorialMenu.TutorialVersion);
         Host.Click("Button_Play");
         Host.Wait(0.1f);
         return Find<Snake>();

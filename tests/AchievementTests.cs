@@ -1,0 +1,143 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class AchievementTests
+{
+    private static List<string> Notifications()
+    {
+        return UnityEngine.Object.FindObjectsOfType(typeof(Notification)).Cast<Notification>()
+            .Select(n => TestGame.Field<TextMesh>(n, "_title").text + ": " + TestGame.Field<TextMesh>(n, "_text").text
+                + " [" + TestGame.Field<Renderer>(n, "_icon").material.mainTexture?.name + "]").ToList();
+    }
+
+    private static int Count(string logLine)
+    {
+        return Regex.Matches(TestGame.Output.ToString(), Regex.Escape(logLine)).Count;
+    }
+
+    [Fact]
+    public void ReachingAnItemsNumberAwardsItsAchievementOnceAndOpensItsStyleItem()
+    {
+        Snake snake = TestGame.StartLevel();
+        TestGame.ClearLevel();
+        GameManager.IncrementAccumulatedProperty("throwingstar", 4);
+        TestGame.Place<ThrowingStar>(snake.transform.position + new Vector3(0, 0, 1));
+        TestGame.Place<ThrowingStar>(snake.transform.position + new Vector3(0, 0, 2));
+        Host.Wait(0.6f);
+
+        Assert.True(ProfileManager.GetCurrentProfile().HasAchievement("snake_city"));
+        Assert.Contains("achievement:snake_city", File.ReadAllText(Path.Combine(Application.persistentDataPath, "profiles.json")));
+        Assert.Contains("Achievement awarded!: City snake unlocked [achievements/snake_city]", Notifications());
+        Assert.Equal(1, Count("OpenFeint: achievement 1201004 submitted"));
+        Assert.Equal(1, Count("Flurry: event ACHIEVEMENT NAME=snake_city"));
+
+        TestGame.DieAndWaitForMenu();
+        Host.Click("Plane_NextLevel_Home");
+        Host.Click("Button_Style");
+        Host.Wait(2);
+        Host.Click("Plane_Style_ButtonSnake");
+        Host.Click("City Snake");
+        Assert.Equal("city", ProfileManager.GetCurrentProfile().GetProfileProperty("snake-skin"));
+    }
+
+    [Fact]
+    public void LevelStartShowsTheAchievementsWithinReach()
+    {
+        TestGame.Start();
+        GameManager.IncrementAccumulatedProperty("tracksuit", 3);
+        TestGame.StartLevelFromMenu();
+        List<string> shown = Notifications();
+        Assert.Contains("Achievement Close...: Earn 2000 more points [achievements/level_city]", shown);
+        Assert.Contains("Achievement Close...: Collect 2 more\ntracksuit [achievements/snake_afro]", shown);
+        Host.Wait(6.5f);
+        Assert.Empty(Notifications());
+    }
+
+    [Fact]
+    public void BeatingTheHighScoreShowsOnce()
+    {
+        Snake snake = TestGame.StartLevel();
+        TestGame.ClearLevel();
+        ProfileManager.GetCurrentProfile().SetHighScore(20);
+        TestGame.Place<ThrowingStar>(snake.transform.position + new Vector3(0, 0, 1));
+        TestGame.Place<ThrowingStar>(snake.transform.position + new Vector3(0, 0, 2));
+        TestGame.Place<ThrowingStar>(snake.transform.position + new Vector3(0, 0, 3));
+        Host.Wait(1);
+        Assert.Equal(45, GameManager.Instance.CurrentScore);
+        Assert.Single(Notifications(), n => n.StartsWith("New High Score!"));
+    }
+
+    [Fact]
+    public void LevelEndAndTheAboutScreenReachAnalyticsAndTheLogIsOnScreen()
+    {
+        TestGame.StartLevel();
+        TestGame.ClearLevel();
+        TestGame.DieAndWaitForMenu();
+        Assert.Equal(1, Count("Flurry: event LEVEL_FAILED"));
+        Assert.Equal(1, Count("Flurry: event LEVEL_COMPLETED"));
+        Assert.Contains("Flurry: event LEVEL_COMPLETED", GameObject.Find("InfoRenderer").GetComponent<GUIText>().text);
+
+        Host.Click("Plane_NextLevel_Home");
+        Host.Click("Button_AboutUs");
+        Assert.Equal(1, Count("Flurry: event NAVIGATE_ABOUTUS"));
+        Host.Wait(0.1f);
+        Assert.Contains("Flurry: event NAVIGATE_ABOUTUS", GameObject.Find("InfoRenderer").GetComponent<GUIText>().text);
+    }
+
+    [Fact]
+    public void MappingIgnoresCaseAndGivesZeroForUnknownNames()
+    {
+        Assert.Equal(1201002, AchievementMapping.GetId("TRAIL_Fire"));
+        Assert.Equal(0, AchievementMapping.GetId("trail_moon"));
+        Assert.Equal(0, AchievementMapping.GetId(null));
+    }
+
+    private static void AddAccumulatedPointsAchievement(params AchievementItem[] items)
+    {
+        Engine.Setup(() => Build.Obj("Rules", null, 0, 0, 0).AddComponent<AccumulatedPointsAchievement>()
+            .Set("_items", items.ToList()));
+        Engine.Frame();
+    }
+
+    private static AchievementItem Item(int required, string name, string property = "")
+    {
+        return Build.Data<AchievementItem>("_numberRequired", required, "_achievementName", name,
+            "_achievementDescription", name, "_propertyName", property);
+    }
+
+    [Fact]
+    public void OwnedItemsAreDroppedAndEqualThresholdsAwardTogether()
+    {
+        Snake snake = TestGame.StartLevel();
+        TestGame.ClearLevel();
+        UnityEngine.Object.Destroy(GameObject.Find("Achievements"));
+        ProfileManager.GetCurrentProfile().AddAchievement("owned");
+        AddAccumulatedPointsAchievement(Item(10, "owned"), Item(50, "first"), Item(50, "second"));
+        Assert.Contains(Notifications(), n => n.StartsWith("Achievement Close...: Earn 50 more points"));
+
+        GameManager.Instance.AddScore(40);
+        Assert.True(ProfileManager.GetCurrentProfile().HasAchievement("first"));
+        Assert.True(ProfileManager.GetCurrentProfile().HasAchievement("second"));
+        Assert.Equal(2, Notifications().Count(n => n.StartsWith("Achievement awarded!")));
+    }
+
+    [Fact]
+    public void PropertyItemsCountTheirPropertyNotTheScore()
+    {
+        TestGame.StartLevel();
+        TestGame.ClearLevel();
+        UnityEngine.Object.Destroy(GameObject.Find("Achievements"));
+        AddAccumulatedPointsAchievement(Item(1, "by-tracksuit", "tracksuit"), Item(5, "by-score"));
+
+        GameManager.Instance.AddScore(10);
+        Assert.True(ProfileManager.GetCurrentProfile().HasAchievement("by-score"));
+        Assert.False(ProfileManager.GetCurrentProfile().HasAchievement("by-tracksuit"));
+        GameManager.IncrementAccumulatedProperty("tracksuit", 1);
+        GameManager.Instance.AddScore(10);
+        Assert.True(ProfileManager.GetCurrentProfile().HasAchievement("by-tracksuit"));
+    }
+}
