@@ -25,14 +25,7 @@ public class MusicManager : MonoBehaviour
 	{
 		get {
 			if (_instance == null)
-			{
-				_instance = FindObjectOfType(typeof(MusicManager)) as MusicManager;
-				if (_instance == null)
-				{
-					GameObject musicManagerObj = new GameObject("MusicManager");
-					_instance = musicManagerObj.AddComponent<MusicManager>();
-				}
-			}
+				_instance = Utils.FindOrCreateManager<MusicManager>();
 			return _instance;
 		}
 	}

@@ -19,14 +19,7 @@ public class NotificationManager : MonoBehaviour
 	{
 		get {
 			if (_instance == null)
-			{
-				_instance = FindObjectOfType(typeof(NotificationManager)) as NotificationManager;
-				if (_instance == null)
-				{
-					GameObject notificationManagerObj = new GameObject("NotificationManager");
-					_instance = notificationManagerObj.AddComponent<NotificationManager>();
-				}
-			}
+				_instance = Utils.FindOrCreateManager<NotificationManager>();
 			return _instance;
 		}
 	}

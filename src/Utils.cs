@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Menu helpers shared by the screens.
+/// Helpers shared by the screens and managers.
 /// </summary>
 public static class Utils
 {
@@ -19,5 +19,17 @@ public static class Utils
 		if (RaycastHelper.RaycastWithCameras(new Camera[] { camera }, Input.mousePosition, out hit))
 			return hit.collider.gameObject;
 		return null;
+	}
+
+	/// <summary>
+	/// The scene's manager of that type, or a new one on an object named after the type, as
+	/// SoundManager finds its instance.
+	/// </summary>
+	public static T FindOrCreateManager<T>() where T : MonoBehaviour
+	{
+		T manager = Object.FindObjectOfType(typeof(T)) as T;
+		if (manager == null)
+			manager = new GameObject(typeof(T).Name).AddComponent<T>();
+		return manager;
 	}
 }

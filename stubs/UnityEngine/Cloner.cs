@@ -33,7 +33,6 @@ namespace UnityEngine
                 foreach (KeyValuePair<Object, Object> pair in map)
                     if (pair.Key is Component)
                         CopyFields(pair.Key, pair.Value, map);
-                copy.transform.SetParentKeepLocal(null);
                 copy.transform.position = position;
                 copy.transform.rotation = rotation;
             }

@@ -18,7 +18,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
         M = 109,
         Q = 113,
@@ -27,11 +26,8 @@ namespace UnityEngine
 
     public enum LogType
     {
-        Error,
-        Assert,
-        Warning,
-        Log,
-        Exception
+        Log = 3,
+        Exception = 4
     }
 
     public static class Engine
