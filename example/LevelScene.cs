@@ -76,28 +76,28 @@ public static class LevelScene
         GameObject achievements = Obj("Achievements", null, 0, 0, 0);
         achievements.AddComponent<PointsAchievement>().Set("_items", new System.Collections.Generic.List<AchievementItem>
         {
-            Achievement(300, "trail_yellow", "Yellow trail unlocked", ""),
-            Achievement(1000, "trail_fire", "Fire trail unlocked", "")
+            Achievement(300, "trail_yellow", "Yellow trail unlocked"),
+            Achievement(1000, "trail_fire", "Fire trail unlocked")
         });
         achievements.AddComponent<AccumulatedPointsAchievement>().Set("_items", new System.Collections.Generic.List<AchievementItem>
         {
-            Achievement(2000, "level_city", "City level unlocked", ""),
-            Achievement(6000, "level_neon", "Neon level unlocked", "")
+            Achievement(2000, "level_city", "City level unlocked"),
+            Achievement(6000, "level_neon", "Neon level unlocked")
         });
         achievements.AddComponent<AccumulatedItemAchievement>().Set("_items", new System.Collections.Generic.List<AchievementItem>
         {
-            Achievement(5, "snake_city", "City snake unlocked", "throwingstar"),
-            Achievement(5, "snake_afro", "Afro snake unlocked", "tracksuit"),
-            Achievement(5, "snake_neon", "Neon snake unlocked", "vintagecamera"),
-            Achievement(5, "trail_star", "Star trail unlocked", "traintracks")
+            Achievement(5, "snake_city", "City snake unlocked", "throwingstar", "throwing stars"),
+            Achievement(5, "snake_afro", "Afro snake unlocked", "tracksuit", "tracksuits"),
+            Achievement(5, "snake_neon", "Neon snake unlocked", "vintagecamera", "vintage cameras"),
+            Achievement(5, "trail_star", "Star trail unlocked", "traintracks", "train tracks")
         });
         achievements.AddComponent<NewHighScore>().Set("_achievementIcon", Tex("achievements/highscore"));
     }
 
-    private static AchievementItem Achievement(int required, string name, string description, string property)
+    private static AchievementItem Achievement(int required, string name, string description, string property = "", string item = "")
     {
         return Data<AchievementItem>("_name", name, "_numberRequired", required, "_achievementName", name,
             "_achievementDescription", description, "_achievementIcon", Tex("achievements/" + name),
-            "_propertyName", property, "_pendingAchievementDescription", "", "_pendingAchievementItemName", property);
+            "_propertyName", property, "_pendingAchievementDescription", "", "_pendingAchievementItemName", item);
     }
 }

@@ -52,7 +52,10 @@ public class AchievementTests
         TestGame.StartLevelFromMenu();
         List<string> shown = Notifications();
         Assert.Contains("Achievement Close...: Earn 2000 more points [achievements/level_city]", shown);
-        Assert.Contains("Achievement Close...: Collect 2 more\ntracksuit [achievements/snake_afro]", shown);
+        Assert.Contains("Achievement Close...: Collect 2 more\ntracksuits [achievements/snake_afro]", shown);
+        float[] heights = UnityEngine.Object.FindObjectsOfType(typeof(Notification)).Cast<Notification>()
+            .Select(n => n.Position.y).OrderByDescending(y => y).ToArray();
+        Assert.Equal(new[] { 4f, 3f }, heights);
         Host.Wait(6.5f);
         Assert.Empty(Notifications());
     }

@@ -7,9 +7,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 
+// GameManager names this namespace in a using directive; nothing of it is called.
 namespace UnityEngineInternal
 {
-    public static class Namespace
+    internal static class Namespace
     {
     }
 }
