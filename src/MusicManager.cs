@@ -36,7 +36,6 @@ public class MusicManager : MonoBehaviour
 		_audioSource = audio;
 		if (_audioSource == null)
 			_audioSource = gameObject.AddComponent<AudioSource>();
-		_audioSource.loop = true;
 		ApplyVolume();
 	}
 

@@ -73,7 +73,7 @@ namespace UnityEngine
                 bool engineLevel = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo field in t.GetFields(Fields))
                 {
-                    if (field.IsNotSerialized || field.IsInitOnly || field.IsLiteral)
+                    if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsInitOnly || field.IsLiteral)
                         continue;
                     if (!engineLevel && !field.IsPublic && !field.IsDefined(typeof(SerializeField), false))
                         continue;

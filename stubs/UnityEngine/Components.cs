@@ -150,7 +150,6 @@ namespace UnityEngine
         private float _pitch = 1;
 
         public AudioClip clip { get; set; }
-        public bool loop { get; set; }
         public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
         public float pitch { get { return _pitch; } set { _pitch = value; } }
         public float time { get; set; }
@@ -161,8 +160,6 @@ namespace UnityEngine
             isPlaying = clip != null;
             Played.Add(clip);
         }
-
-        public void Stop() { isPlaying = false; }
 
         public void PlayOneShot(AudioClip audioClip) { Played.Add(audioClip); }
     }
@@ -190,6 +187,7 @@ namespace UnityEngine
         public Vector3 size { get { return _size; } set { _size = value; } }
 
         public override Bounds bounds { get { return BoxMath.WorldBounds(transform, center, size); } }
+
     }
 
     public class MeshCollider : Collider

@@ -72,7 +72,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public override string ToString() { return name; }
     }
 
     public class GameObject : Object
@@ -82,7 +81,6 @@ namespace UnityEngine
         [NonSerialized] internal bool _asset;
         [NonSerialized] internal bool _awake;
 
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
