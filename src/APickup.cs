@@ -45,7 +45,7 @@ public abstract class APickup : ACollidableGameItem, IPickup
 		EventManager.Fire(message);
 	}
 
-	protected virtual void Update()
+	private void Update()
 	{
 		if (GameManager.Instance.Paused)
 			return;
