@@ -126,27 +126,23 @@ public class LibraryTests
             front = Build.Plane("Front", null, 300, 0, 4, 4);
         });
         ClickManager clicks = new ClickManager();
+        System.Action<float, float, bool> frame = (x, y, held) =>
+        {
+            Engine.SetMouse(new Vector3(x, y, 0), held);
+            Engine.Frame();
+            clicks.Update(low, high);
+        };
 
-        Engine.SetMouse(new Vector3(160, 360, 0), true);
-        Engine.Frame();
-        clicks.Update(low, high);
-        Engine.SetMouse(new Vector3(160, 360, 0), false);
-        Engine.Frame();
-        clicks.Update(low, high);
+        frame(160, 360, true);
+        frame(160, 360, false);
         Assert.True(clicks.WasClicked(front));
         Assert.False(clicks.WasClicked(back));
         Assert.False(clicks.WasDragged());
 
-        Engine.SetMouse(new Vector3(160, 200, 0), true);
-        Engine.Frame();
-        clicks.Update(low, high);
-        Engine.SetMouse(new Vector3(170, 200, 0), true);
-        Engine.Frame();
-        clicks.Update(low, high);
+        frame(160, 200, true);
+        frame(170, 200, true);
         Assert.True(clicks.IsDragging());
-        Engine.SetMouse(new Vector3(170, 200, 0), false);
-        Engine.Frame();
-        clicks.Update(low, high);
+        frame(170, 200, false);
         Assert.True(clicks.WasClicked(back));
         Assert.True(clicks.WasDragged());
 
