@@ -9,7 +9,9 @@ public static class MainMenuScene
 
     public static void Create()
     {
-        Camera menuCamera = Cam("Main Camera", null, new Vector3(MenuX, 0, -10), 5, 0);
+        // Behind the menu, turned to face it: the game's menus are seen from the back.
+        Camera menuCamera = Cam("Main Camera", null, new Vector3(MenuX, 0, 10), 5, 0);
+        menuCamera.transform.rotation = Quaternion.Euler(0, 180, 0);
         menuCamera.tag = "MainCamera";
         menuCamera.gameObject.AddComponent<SetCameraAspect>().Set("_camera", menuCamera);
 
@@ -28,15 +30,15 @@ public static class MainMenuScene
         drag._minX = -2f;
         drag._maxX = 2.4f;
 
-        Transform cloudStart = Obj("CloudStart", null, -5, 4.3f, 1).transform;
-        Transform cloudTarget = Obj("CloudTarget", null, 6, 4.3f, 1).transform;
-        Obj("Cloud", null, -5, 4.3f, 1, typeof(MeshRenderer), typeof(AnimateCloud)).GetComponent<AnimateCloud>()
+        Transform cloudStart = Obj("CloudStart", null, -5, 4.3f, -1).transform;
+        Transform cloudTarget = Obj("CloudTarget", null, 6, 4.3f, -1).transform;
+        Obj("Cloud", null, -5, 4.3f, -1, typeof(MeshRenderer), typeof(AnimateCloud)).GetComponent<AnimateCloud>()
             .Set("start", cloudStart).Set("target", cloudTarget).Set("_plane_mainmenu", menu).Set("_cloudMoveSpeed", 2f);
 
         ParallaxLayer[] layers =
         {
-            Obj("Parallax_Hills", null, 0, -2, 5, typeof(MeshRenderer), typeof(ParallaxLayer)).GetComponent<ParallaxLayer>().Set("_parallaxSpeed", 0.5f),
-            Obj("Parallax_Trees", null, 0, -3, 4, typeof(MeshRenderer), typeof(ParallaxLayer)).GetComponent<ParallaxLayer>().Set("_parallaxSpeed", 1.5f)
+            Obj("Parallax_Hills", null, 0, -2, -5, typeof(MeshRenderer), typeof(ParallaxLayer)).GetComponent<ParallaxLayer>().Set("_parallaxSpeed", 0.5f),
+            Obj("Parallax_Trees", null, 0, -3, -4, typeof(MeshRenderer), typeof(ParallaxLayer)).GetComponent<ParallaxLayer>().Set("_parallaxSpeed", 1.5f)
         };
 
         GameObject loading = Obj("LevelLoading", null, 50, 0, 0);
@@ -95,8 +97,9 @@ public static class MainMenuScene
     private static void Slider(string name, Transform parent, float y, string property)
     {
         GameObject track = Plane(name, parent, 0, y, 3, 0.4f);
-        GameObject knob = Obj(name + "_Knob", parent, 0, y, -0.1f, typeof(MeshRenderer));
-        track.AddComponent<ScrollItem>().Set("_slider", knob.transform).Set("_property", property);
+        GameObject knob = Obj(name + "_Knob", parent, 0, y, 0.1f, typeof(MeshRenderer));
+        // The sound managers' volume when none is saved.
+        track.AddComponent<ScrollItem>().Set("_slider", knob.transform).Set("_property", property).Set("_defaultValue", 0.75f);
     }
 
     private static GameObject StyleScreen(Camera menuCamera)

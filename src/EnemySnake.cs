@@ -2,12 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// A computer snake that steers toward the player. It tells GameManager when it spawns and dies;
-/// running into the player's body (or meeting the player with super powers) beats it.
+/// running into the player's body or head (or meeting the player with super powers) beats it.
 /// </summary>
 public class EnemySnake : ASnake
 {
 	/// <summary>
-	/// Set while a collision with the player's body is handled, so Die knows the cause.
+	/// Set while a collision with the player's body or head is handled, so Die knows the cause.
 	/// </summary>
 	private bool _hitPlayer;
 
@@ -36,7 +36,7 @@ public class EnemySnake : ASnake
 	public override void OnCollision(IGameItem collidedObject)
 	{
 		SnakeSegment segment = collidedObject as SnakeSegment;
-		_hitPlayer = segment != null && segment.BelongsTo is Snake;
+		_hitPlayer = (segment != null && segment.BelongsTo is Snake) || collidedObject is Snake;
 		base.OnCollision(collidedObject);
 		_hitPlayer = false;
 	}

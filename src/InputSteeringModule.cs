@@ -38,20 +38,23 @@ public class InputSteeringModule : ASteeringModule
 	}
 
 	/// <summary>
-	/// A tap counts when the press is first seen, a swipe when the release is.
+	/// A tap counts when the press is first seen, a swipe when the release is. A new press starts
+	/// over, even when the last release fell in a turn block and was not seen. Without a main
+	/// camera a menu is showing, and the press is the menu's.
 	/// </summary>
 	private bool ReadMove(out Vector3 move)
 	{
 		move = Vector3.zero;
 		if (Input.GetMouseButton(0))
 		{
-			if (_pressed)
+			if (_pressed && !Input.GetMouseButtonDown(0))
 				return false;
 			_pressed = true;
 			_pressPosition = Input.mousePosition;
-			if (!_tap)
+			Camera camera = Camera.main;
+			if (!_tap || camera == null)
 				return false;
-			move = Input.mousePosition - Camera.main.WorldToScreenPoint(_snake.position);
+			move = Input.mousePosition - camera.WorldToScreenPoint(_snake.position);
 			return true;
 		}
 

@@ -47,6 +47,8 @@ public class MainMenu : MonoBehaviour
 
     private bool hasHiddenGameFeedYet;
 
+    private string menuOfLastFrame = "main";
+
 	void Start () 
 	{
         // Session starts before anything else so the feed hide and achievement submissions later
@@ -105,11 +107,11 @@ public class MainMenu : MonoBehaviour
             }
         }
 
-        // Quit only from the main menu; profiles are saved first because Application.Quit ends the
-        // app.
+        // Quit only from the main menu, and not when the same key has just closed a submenu;
+        // profiles are saved first because Application.Quit ends the app.
         if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Q))
         {
-            if (CurrentMenu == "main")
+            if (CurrentMenu == "main" && menuOfLastFrame == "main")
             {
                 Debug.Log("Quitting game");
                 ProfileManager.SaveProfiles();
@@ -117,6 +119,7 @@ public class MainMenu : MonoBehaviour
                 return;
             }
         }
+        menuOfLastFrame = CurrentMenu;
 
         float cameraPos = _menuCamera.transform.position.x;
         foreach (ParallaxLayer layer in _parallaxLayers)

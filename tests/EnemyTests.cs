@@ -88,17 +88,23 @@ public class EnemyTests
         Assert.Equal("1", GameObject.Find("EnemiesBeaten").GetComponent<TextMesh>().text);
     }
 
-    [Fact]
-    public void HeadOnMeetingKillsBoth()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void HeadOnMeetingKillsBoth(bool playerMoves)
     {
         Snake snake = TestGame.StartLevel(size: LevelSize.Large);
         TestGame.ClearLevel();
         Host.Wait(2.2f);
         TestGame.Swipe(100, 0);
         EnemySnake enemy = Enemy(snake.transform.position + new Vector3(7, 0, -3));
-        Host.Wait(1.8f);
+        Host.Wait(1.1f);
+        Assert.Equal(MovementDirection.Left, enemy.Direction);
+        (playerMoves ? (ASnake)enemy : snake).Freeze(5);
+        Host.Wait(1);
         Assert.True(GameManager.Instance.Paused);
         Assert.Null(enemy.collider);
+        Assert.Equal(1, GameManager.Instance.CreaturesBeaten);
     }
 
     [Fact]
@@ -122,11 +128,14 @@ public class EnemyTests
         TestGame.ClearLevel();
         UnityEngine.Object.Destroy(snake.gameObject);
         EnemySnake enemy = Enemy(new Vector3(20, 0, 8));
+        EnemySnake other = Enemy(new Vector3(4, 0, 8));
         Color original = enemy.renderer.material.color;
         Assert.NotEqual(Color.white, original);
         TestGame.Place<ThrowingStar>(new Vector3(20, 0, 9.5f));
         Host.Wait(0.5f);
         Assert.Equal(Color.white, enemy.renderer.material.color);
+        Assert.Equal(Color.white, TestGame.BodyColor(enemy));
+        Assert.Equal(original, TestGame.BodyColor(other));
         Assert.Equal("stealth-head", enemy.renderer.material.mainTexture.name);
         Host.Wait(6);
         Assert.Equal(original, enemy.renderer.material.color);

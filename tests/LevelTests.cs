@@ -19,7 +19,8 @@ public class LevelTests
         Assert.Equal("GrassSmall", TestGame.Scene);
         Assert.Equal(new Rect(0, 0, 16, 24), game.GameBounds);
         APickup[] pickups = UnityEngine.Object.FindObjectsOfType(typeof(APickup)).Cast<APickup>().ToArray();
-        Assert.Equal(game.LevelParameters.GetNumberOfPickups(game.GameBoundary), pickups.Length);
+        // One pickup for every 40 square units of the 16 by 24 level.
+        Assert.Equal(10, pickups.Length);
         Assert.All(pickups, p => Assert.True(game.GameBounds.Contains(new Vector2(p.transform.position.x, p.transform.position.z))));
         Assert.NotNull(snake);
         Assert.Equal(8f, snake.transform.position.x, 3);
@@ -52,6 +53,15 @@ public class LevelTests
         Host.Mouse(head.x - 80, head.y + 20, true);
         Host.Execute("release");
         Assert.Equal(MovementDirection.Left, snake.Direction);
+
+        // A second tap falls in the turn block; the next press after it is a new tap.
+        Host.Mouse(head.x, head.y + 80, true);
+        Host.Execute("release");
+        Host.Wait(0.1f);
+        head = Camera.main.WorldToScreenPoint(snake.transform.position);
+        Host.Mouse(head.x + 20, head.y + 80, true);
+        Host.Execute("release");
+        Assert.Equal(MovementDirection.Up, snake.Direction);
     }
 
     [Fact]
@@ -239,6 +249,7 @@ public class LevelTests
         Assert.Equal("GrassSmall", TestGame.Scene);
         Assert.Equal(0, GameManager.Instance.CurrentScore);
         Assert.Equal(15, GameManager.Instance.TotalScore);
+        Assert.Equal(1f, TestGame.BodyColor(TestGame.Find<Snake>()).a);
 
         TestGame.DieAndWaitForMenu();
         Host.Click("Plane_NextLevel_Home");
@@ -250,7 +261,7 @@ public class LevelTests
     [Fact]
     public void EscapePausesIntoTheInGameMenuWhoseRetryAndQuitWork()
     {
-        Snake snake = TestGame.StartLevel();
+        Snake snake = TestGame.StartLevel(control: "tap");
         Host.Execute("key Escape");
         Assert.True(GameManager.Instance.Paused);
         Vector3 position = snake.transform.position;
@@ -260,6 +271,7 @@ public class LevelTests
         Host.Click("Plane_GameOverRetry");
         Assert.Equal("GrassSmall", TestGame.Scene);
         Assert.False(GameManager.Instance.Paused);
+        Assert.Empty(Engine.Errors);
 
         Host.Execute("key Escape");
         Host.Click("Plane_GameOverQuit");

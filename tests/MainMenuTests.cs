@@ -104,8 +104,12 @@ public class MainMenuTests
         Vector3 slider = Host.ScreenPoint("Slider_Music").Value;
         Bounds track = GameObject.Find("Slider_Music").collider.bounds;
 
+        Assert.Equal(Mathf.Lerp(track.max.x, track.min.x, 0.75f), GameObject.Find("Slider_Music_Knob").transform.position.x, 3);
+
+        // The menu is seen from the back: the track's right end on screen is full volume.
+        float right = Mathf.Max(Camera.main.WorldToScreenPoint(track.min).x, Camera.main.WorldToScreenPoint(track.max).x);
         Host.Mouse(slider.x, slider.y, true);
-        Host.Mouse(Camera.main.WorldToScreenPoint(track.min).x + 1, slider.y, true);
+        Host.Mouse(right - 1, slider.y, true);
         float stored = ProfileManager.GetCurrentProfile().GetProfilePropertyAsFloat("volume-music", 0);
         Assert.Equal(1f, stored);
         Assert.Equal(0.75f, TestGame.Find<MusicManager>().audio.volume, 3);
@@ -189,6 +193,14 @@ public class MainMenuTests
         Host.Click("AppStore");
         Assert.Contains("Application.OpenURL http://www.gamestudio.example", TestGame.Output.ToString());
 
+        // Escape on a submenu only closes it.
+        Host.Click("Button_Settings");
+        Host.Wait(2);
+        Host.Execute("key Escape");
+        Assert.False(Engine.QuitRequested);
+        Assert.Equal("main", MainMenu.CurrentMenu);
+        Host.Wait(2);
+
         GameManager.SetDifficulty(Difficulty.Hard);
         Host.Execute("key Escape");
         Assert.True(Engine.QuitRequested);
@@ -203,10 +215,10 @@ public class MainMenuTests
         Vector3 start = Host.ScreenPoint("DragObject").Value;
         Host.Mouse(start.x, start.y, true);
         Host.Mouse(start.x + 24, start.y + 40, true);
-        Assert.Equal(0.2225887f + 0.5f, drag.transform.position.x, 2);
+        Assert.Equal(0.2225887f - 0.5f, drag.transform.position.x, 2);
         Assert.Equal(-3.5f, drag.transform.position.y, 3);
         Host.Mouse(0, start.y, true);
-        Assert.Equal(drag.GetComponent<DragObject>()._minX, drag.transform.position.x, 3);
+        Assert.Equal(drag.GetComponent<DragObject>()._maxX, drag.transform.position.x, 3);
         Host.Execute("release");
     }
 

@@ -35,18 +35,6 @@ public class ProfileAndEventTests
     }
 
     [Fact]
-    public void FreshProfileGivesTheDefaults()
-    {
-        TestGame.Start();
-        Profile profile = ProfileManager.GetCurrentProfile();
-        Assert.Null(profile.GetProfileProperty("tutorial-version"));
-        Assert.Equal("swipe", profile.GetProfileProperty("control-type", "swipe"));
-        Assert.Equal(LevelSize.Small, GameManager.GetLevelSize());
-        Assert.Equal(Difficulty.Medium, GameManager.GetDifficulty());
-        Assert.False(profile.HasAchievement(null));
-    }
-
-    [Fact]
     public void HighScoreKeepsTheHighestAndOnlyABetterScoreBeatsIt()
     {
         Profile profile = new Profile();

@@ -83,6 +83,12 @@ public static class TestGame
         throw new ArgumentException(name);
     }
 
+    public static Color BodyColor(ASnake snake)
+    {
+        PropertyInfo body = typeof(ASnake).GetProperty("BodyRenderer", BindingFlags.Instance | BindingFlags.NonPublic);
+        return ((Renderer)body.GetValue(snake, null)).sharedMaterial.color;
+    }
+
     public static void Swipe(float dx, float dy)
     {
         Host.Execute("press 160 240");

@@ -75,7 +75,7 @@ namespace UnityEngine
             set { _material = value; _ownMaterial = false; }
         }
 
-        /// <summary>Gives this renderer its own copy on first use.</summary>
+        /// <summary>Gives this renderer its own copy on first use, and after an assignment.</summary>
         public Material material
         {
             get
@@ -87,7 +87,7 @@ namespace UnityEngine
                 }
                 return _material;
             }
-            set { _material = value; _ownMaterial = true; }
+            set { sharedMaterial = value; }
         }
 
         /// <summary>The world box of a unit mesh under this transform.</summary>
