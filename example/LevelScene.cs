@@ -58,8 +58,7 @@ public static class LevelScene
         menuCamera.gameObject.active = false;
         menuScrollCamera.gameObject.active = false;
 
-        GameObject sound = Obj("SoundManager", null, 0, 0, 0);
-        sound.AddComponent<SoundManager>();
+        Obj("SoundManager", null, 0, 0, 0, typeof(AudioSource)).AddComponent<SoundManager>();
         Achievements();
         Obj("NotificationManager", null, 200, 4, 0).AddComponent<NotificationManager>();
         Cam("NotificationCamera", null, new Vector3(200, 0, -10), 5, 4);
@@ -84,12 +83,13 @@ public static class LevelScene
             Achievement(2000, "level_city", "City level unlocked"),
             Achievement(6000, "level_neon", "Neon level unlocked")
         });
+        // Ten of an item, so the ninth is within the 0.9 reach of the close popup.
         achievements.AddComponent<AccumulatedItemAchievement>().Set("_items", new System.Collections.Generic.List<AchievementItem>
         {
-            Achievement(5, "snake_city", "City snake unlocked", "throwingstar", "throwing stars"),
-            Achievement(5, "snake_afro", "Afro snake unlocked", "tracksuit", "tracksuits"),
-            Achievement(5, "snake_neon", "Neon snake unlocked", "vintagecamera", "vintage cameras"),
-            Achievement(5, "trail_star", "Star trail unlocked", "traintracks", "train tracks")
+            Achievement(10, "snake_city", "City snake unlocked", "throwingstar", "throwing stars"),
+            Achievement(10, "snake_afro", "Afro snake unlocked", "tracksuit", "tracksuits"),
+            Achievement(10, "snake_neon", "Neon snake unlocked", "vintagecamera", "vintage cameras"),
+            Achievement(10, "trail_star", "Star trail unlocked", "traintracks", "train tracks")
         });
         achievements.AddComponent<NewHighScore>().Set("_achievementIcon", Tex("achievements/highscore"));
     }

@@ -97,6 +97,7 @@ public static class Scenes
         snake.renderer.sharedMaterial = Mat(name + "-head", color);
         GameObject tail = Obj("Tail", snake.transform, 0, 0, 0, typeof(MeshRenderer));
         tail.renderer.sharedMaterial = Mat(name + "-tail", color);
+        tail.renderer.sharedMaterial.mainTextureScale = new Vector2(1, 0.5f);
         snake.AddComponent(type).Set("_headRenderer", snake.renderer).Set("_tailRenderer", tail.renderer)
             .Set("tail", tail.transform).Set("_bodyMaterial", Mat(name + "-body", color));
         return snake;

@@ -61,16 +61,19 @@ public abstract class ANumbersBasedAchievement:AAchievement
             // loop through all items
             foreach (AchievementItem thisItem in Items)
             {
-                int between = thisItem.NumberRequired - GetCurrentValue(thisItem);
-                // Only items still missing (between > 0) count; an item already met gives zero or
-                // less and is ignored.
-                if (between > 0 && between < numberBetween)
+                int currentValue = GetCurrentValue(thisItem);
+                int between = thisItem.NumberRequired - currentValue;
+                // Only items still missing (between > 0) whose current value has reached
+                // NumberRequired * AchievementCloseMultiplier count; an item already met gives
+                // zero or less and is ignored.
+                bool close = between > 0 && currentValue >= thisItem.NumberRequired * AchievementCloseMultiplier;
+                if (close && between < numberBetween)
                 {
                     numberBetween = between;
                     itemList.Clear();
                     itemList.Add(thisItem);
                 }
-                else if (between> 0 && between == numberBetween)
+                else if (close && between == numberBetween)
                 {
                     itemList.Add(thisItem);
                 }

@@ -352,7 +352,7 @@ public abstract class ASnake : ACharacter
 
 		// Captured before any temporary skin can change the materials, so the reset in
 		// OnSkinChanged restores these values.
-		_tailScale = BodyRenderer.material.mainTextureScale;
+		_tailScale = TailRenderer.material.mainTextureScale;
 		_originalColor = TailRenderer.material.color;
 
 		_originalSkin = new SnakeSkinContainer(headTexture, bodyTexture, tailTexture);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Flurry;
 
 public class AnalyticsEventLogger
@@ -34,9 +35,9 @@ public class AnalyticsEventLogger
 		}
 
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
-		// TotalSeconds is formatted with the current culture, so the decimal separator can differ
-		// between devices.
-		parameters.Add("DURATION", duration.TotalSeconds.ToString());
+		// TotalSeconds is formatted with the invariant culture, so the decimal separator is a point
+		// on every device.
+		parameters.Add("DURATION", duration.TotalSeconds.ToString(CultureInfo.InvariantCulture));
 		parameters.Add("LEVEL", level.ToString());
 
 		flurry.logEventWithParameters("LEVEL_COMPLETED", parameters, false);
@@ -49,7 +50,7 @@ public class AnalyticsEventLogger
 		}// this won't really work since we don't have flurry
 
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
-		parameters.Add("DURATION", duration.TotalSeconds.ToString());
+		parameters.Add("DURATION", duration.TotalSeconds.ToString(CultureInfo.InvariantCulture));
 		parameters.Add("LEVEL", level.ToString());
 		
 		flurry.logEventWithParameters("LEVEL_FAILED", parameters, false);

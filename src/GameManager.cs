@@ -565,8 +565,6 @@ public class GameManager : MonoBehaviour
         // now. The player spawns only after the pickups are set up.
         _pickupManager.Initialize(_levelParameters.GetNumberOfPickups(GameBoundary), gameBounds);
         _playerSpawn.Spawn();
-
-        AnalyticsEventLogger.InitializeSession();
     }
     #endregion  
 
@@ -686,8 +684,7 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Analytics sessions are opened and closed with the object's lifetime. Start also calls
-    /// InitializeSession, so a session is initialized twice per level load.
+    /// Analytics sessions are opened and closed with the object's lifetime, one per level load.
     /// </summary>
     private void OnEnable()
     {

@@ -85,6 +85,19 @@ public class MainMenu : MonoBehaviour
         }
     }
     
+    /// <summary>
+    /// The analytics session is opened and closed with the menu, as GameManager does for a level.
+    /// </summary>
+    private void OnEnable()
+    {
+        AnalyticsEventLogger.InitializeSession();
+    }
+
+    private void OnDisable()
+    {
+        AnalyticsEventLogger.EndSession();
+    }
+
     private void LateUpdate()
     {
         // The game feed is hidden on the first LateUpdate only, after Start has run.

@@ -243,9 +243,8 @@ public class ScrollArea
 
             if (AllowVelocityScrolling)
             {
-                // Vertical decay uses the unscaled VelocityDamping, so the faster offscreen decay
-                // applies only to x.
-                _velocity.y = Mathf.Lerp(_velocity.y, 0f, deltaTime * VelocityDamping);
+                // Past the limits, the faster decay set above applies.
+                _velocity.y = Mathf.Lerp(_velocity.y, 0f, deltaTime * velocityDamping);
             }
             else
             {

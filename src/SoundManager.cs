@@ -36,10 +36,9 @@ public class SoundManager : MonoBehaviour
 		if (_audioSource == null)
 		{
 			_audioSource = gameObject.AddComponent<AudioSource>();
-			// Saved sfx volume, 0.75 by default, applies only to a source added here, not to an
-			// existing one.
-			_audioSource.volume = ProfileManager.GetCurrentProfile().GetProfilePropertyAsFloat("volume-sfx", 0.75f);
 		}
+		// Saved sfx volume, 0.75 by default.
+		_audioSource.volume = ProfileManager.GetCurrentProfile().GetProfilePropertyAsFloat("volume-sfx", 0.75f);
 	}
 
 	public void PlaySound(AudioClip audioClip)

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -24,7 +26,7 @@ public class AchievementTests
     {
         Snake snake = TestGame.StartLevel();
         TestGame.ClearLevel();
-        GameManager.IncrementAccumulatedProperty("throwingstar", 4);
+        GameManager.IncrementAccumulatedProperty("throwingstar", 8);
         TestGame.Place<ThrowingStar>(snake.transform.position + new Vector3(0, 0, 1));
         TestGame.Place<ThrowingStar>(snake.transform.position + new Vector3(0, 0, 2));
         Host.Wait(0.6f);
@@ -48,11 +50,16 @@ public class AchievementTests
     public void LevelStartShowsTheAchievementsWithinReach()
     {
         TestGame.Start();
-        GameManager.IncrementAccumulatedProperty("tracksuit", 3);
         TestGame.StartLevelFromMenu();
+        Assert.Empty(Notifications());
+
+        ProfileManager.GetCurrentProfile().SetProfileProperty("score", 1800);
+        GameManager.IncrementAccumulatedProperty("tracksuit", 9);
+        GameManager.RestartLevel();
+        Host.Wait(0.1f);
         List<string> shown = Notifications();
-        Assert.Contains("Achievement Close...: Earn 2000 more points [achievements/level_city]", shown);
-        Assert.Contains("Achievement Close...: Collect 2 more\ntracksuits [achievements/snake_afro]", shown);
+        Assert.Contains("Achievement Close...: Earn 200 more points [achievements/level_city]", shown);
+        Assert.Contains("Achievement Close...: Collect 1 more\ntracksuits [achievements/snake_afro]", shown);
         float[] heights = UnityEngine.Object.FindObjectsOfType(typeof(Notification)).Cast<Notification>()
             .Select(n => n.Position.y).OrderByDescending(y => y).ToArray();
         Assert.Equal(new[] { 4f, 3f }, heights);
@@ -77,18 +84,31 @@ public class AchievementTests
     [Fact]
     public void LevelEndAndTheAboutScreenReachAnalyticsAndTheLogIsOnScreen()
     {
-        TestGame.StartLevel();
-        TestGame.ClearLevel();
-        TestGame.DieAndWaitForMenu();
-        Assert.Equal(1, Count("Flurry: event LEVEL_FAILED"));
-        Assert.Equal(1, Count("Flurry: event LEVEL_COMPLETED"));
-        Assert.Contains("Flurry: event LEVEL_COMPLETED", GameObject.Find("InfoRenderer").GetComponent<GUIText>().text);
-
-        Host.Click("Plane_NextLevel_Home");
+        TestGame.Start();
         Host.Click("Button_AboutUs");
         Assert.Equal(1, Count("Flurry: event NAVIGATE_ABOUTUS"));
-        Host.Wait(0.1f);
+        Host.Wait(2);
         Assert.Contains("Flurry: event NAVIGATE_ABOUTUS", GameObject.Find("InfoRenderer").GetComponent<GUIText>().text);
+        Host.Click("Plane_AboutUs_Back");
+        Host.Wait(2);
+
+        int opened = Count("Flurry: session started");
+        TestGame.StartLevelFromMenu();
+        Assert.Equal(opened + 1, Count("Flurry: session started"));
+        TestGame.ClearLevel();
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            TestGame.DieAndWaitForMenu();
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
+        Assert.Matches(@"Flurry: event LEVEL_FAILED DURATION=\d+\.\d+ LEVEL=0", TestGame.Output.ToString());
+        Assert.Equal(1, Count("Flurry: event LEVEL_COMPLETED"));
+        Assert.Contains("Flurry: event LEVEL_COMPLETED", GameObject.Find("InfoRenderer").GetComponent<GUIText>().text);
     }
 
     [Fact]
@@ -115,12 +135,14 @@ public class AchievementTests
     [Fact]
     public void OwnedItemsAreDroppedAndEqualThresholdsAwardTogether()
     {
-        Snake snake = TestGame.StartLevel();
+        TestGame.Start();
+        ProfileManager.GetCurrentProfile().SetProfileProperty("score", 90);
+        TestGame.StartLevelFromMenu();
         TestGame.ClearLevel();
         UnityEngine.Object.Destroy(GameObject.Find("Achievements"));
         ProfileManager.GetCurrentProfile().AddAchievement("owned");
-        AddAccumulatedPointsAchievement(Item(10, "owned"), Item(50, "first"), Item(50, "second"));
-        Assert.Contains(Notifications(), n => n.StartsWith("Achievement Close...: Earn 50 more points"));
+        AddAccumulatedPointsAchievement(Item(95, "owned"), Item(100, "first"), Item(100, "second"));
+        Assert.Contains(Notifications(), n => n.StartsWith("Achievement Close...: Earn 10 more points"));
 
         GameManager.Instance.AddScore(40);
         Assert.True(ProfileManager.GetCurrentProfile().HasAchievement("first"));

@@ -22,14 +22,15 @@ public class EnemyTests
         Snake snake = TestGame.StartLevel(difficulty: Difficulty.Hard, size: LevelSize.Large);
         UnityEngine.Object.Destroy(snake.gameObject);
         int most = 0;
+        System.Collections.Generic.HashSet<EnemySnake> seen = new System.Collections.Generic.HashSet<EnemySnake>();
         for (int frame = 0; frame < 30 * 30; frame++)
         {
             Engine.Frame();
             most = System.Math.Max(most, Alive());
+            foreach (EnemySnake e in UnityEngine.Object.FindObjectsOfType(typeof(EnemySnake)).Cast<EnemySnake>().Where(seen.Add))
+                Assert.True(GameManager.Instance.GameBounds.Contains(new Vector2(e.transform.position.x, e.transform.position.z)));
         }
         Assert.Equal(GameManager.Instance.LevelParameters.GetMaxNumberOfSpawnedEnemies(0, Difficulty.Hard), most);
-        Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(EnemySnake)).Cast<EnemySnake>(),
-            e => GameManager.Instance.GameBounds.Contains(new Vector2(e.transform.position.x, e.transform.position.z)));
     }
 
     [Fact]
@@ -131,14 +132,19 @@ public class EnemyTests
         EnemySnake other = Enemy(new Vector3(4, 0, 8));
         Color original = enemy.renderer.material.color;
         Assert.NotEqual(Color.white, original);
+        Renderer tail = TestGame.Field<Renderer>(enemy, "_tailRenderer");
+        Vector2 tailScale = tail.sharedMaterial.mainTextureScale;
+        Assert.NotEqual(Vector2.one, tailScale);
         TestGame.Place<ThrowingStar>(new Vector3(20, 0, 9.5f));
         Host.Wait(0.5f);
         Assert.Equal(Color.white, enemy.renderer.material.color);
         Assert.Equal(Color.white, TestGame.BodyColor(enemy));
         Assert.Equal(original, TestGame.BodyColor(other));
+        Assert.Equal(Vector2.one, tail.sharedMaterial.mainTextureScale);
         Assert.Equal("stealth-head", enemy.renderer.material.mainTexture.name);
         Host.Wait(6);
         Assert.Equal(original, enemy.renderer.material.color);
+        Assert.Equal(tailScale, tail.sharedMaterial.mainTextureScale);
         Assert.Equal("Enemy-head", enemy.renderer.material.mainTexture.name);
     }
 }

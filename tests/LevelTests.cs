@@ -297,6 +297,15 @@ public class LevelTests
     }
 
     [Fact]
+    public void SoundEffectsPlayAtTheSavedVolume()
+    {
+        TestGame.Start();
+        ProfileManager.GetCurrentProfile().SetProfileProperty("volume-sfx", 0.25f);
+        TestGame.StartLevelFromMenu();
+        Assert.Equal(0.25f, SoundManager.Instance.audio.volume);
+    }
+
+    [Fact]
     public void MusicFadesAtTheEndAndGoesOnFromItsPlaceAfterRetry()
     {
         TestGame.StartLevel();

@@ -106,7 +106,14 @@ public class LibraryTests
         Host.Mouse(160, 400, true);
         Host.Mouse(160, 100, true);
         Host.Mouse(160, 100, false);
-        Host.Wait(3);
+        float farthest = camera.position.y;
+        for (int frame = 0; frame < 90; frame++)
+        {
+            Engine.Frame();
+            farthest = Mathf.Max(farthest, camera.position.y);
+        }
+        // Flung past its top, the list slows four times faster and stops within 4 units.
+        Assert.True(farthest < -5 + 4);
         Assert.Equal(-5f, camera.position.y, 1);
         Assert.Equal(100f, camera.position.x, 3);
     }
