@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -22,7 +23,7 @@ public class EnemyTests
         Snake snake = TestGame.StartLevel(difficulty: Difficulty.Hard, size: LevelSize.Large);
         UnityEngine.Object.Destroy(snake.gameObject);
         int most = 0;
-        System.Collections.Generic.HashSet<EnemySnake> seen = new System.Collections.Generic.HashSet<EnemySnake>();
+        HashSet<EnemySnake> seen = new HashSet<EnemySnake>();
         for (int frame = 0; frame < 30 * 30; frame++)
         {
             Engine.Frame();
