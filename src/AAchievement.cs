@@ -49,11 +49,11 @@ public abstract class AAchievement:MonoBehaviour
 
     protected virtual void Start()
     {
-        // Operator precedence groups this as (owned && removable) || (level-dependent && current
-        // level matches); either case removes the component before any listener fires.
+        // Operator precedence groups this as (owned && removable) || (level-dependent && another
+        // level is loaded); either case removes the component before any listener fires.
         if(ProfileManager.GetCurrentProfile().HasAchievement(AchievementName)
             && RemoveIfAchievementGained
-            || (LevelDependent && GameManager.LevelNumber == Level))
+            || (LevelDependent && GameManager.LevelNumber != Level))
             Destroy(this);
     }
 

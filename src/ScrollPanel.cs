@@ -173,9 +173,8 @@ public static class ScrollPanelFactory {
 
 		Camera cam = panel.gameObject.AddComponent<Camera>();
 		cam.orthographic = true;
-		// orthographicSize is half the visible height, so visibleHeight here gives a view twice
-		// that tall; aspect uses the same pair.
-		cam.orthographicSize = visibleHeight;
+		// orthographicSize is half the visible height; aspect uses the same pair.
+		cam.orthographicSize = visibleHeight / 2f;
 		cam.aspect = visibleWidth / visibleHeight;
 
 		return panel;

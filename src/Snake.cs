@@ -202,7 +202,7 @@ public class Snake : ASnake
 		//Destroy wearables
 		DestroyWearables();
 
-        EventMessage message = new EventMessage(GameManager.EventTypePlayer, GameManager.ActionEnemyDeath);
+        EventMessage message = new EventMessage(GameManager.EventTypePlayer, GameManager.ActionPlayerDeath);
         EventManager.Fire(message);
 
 		base.Die();

@@ -465,10 +465,11 @@ public class StyleMenu : MonoBehaviour
 						break;
 				}
 			}
-			else if (scrollClickedObject != null)
+			else if (scrollClickedObject != null
+				&& !styleMenuBodyItems.Exists(i => i.Locked && i.TitleText == scrollClickedObject.name)
+				&& !styleMenuTrailItems.Exists(i => i.Locked && i.TitleText == scrollClickedObject.name))
 			{	//Body
-				// Locked rows still carry their title, so a click on a locked item chooses it just
-				// the same.
+				// A click on a locked row chooses nothing.
 				switch(scrollClickedObject.name)
 				{
 					case "Garden Snake":

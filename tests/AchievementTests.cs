@@ -111,6 +111,28 @@ public class AchievementTests
         Assert.Contains("Flurry: event LEVEL_COMPLETED", GameObject.Find("InfoRenderer").GetComponent<GUIText>().text);
     }
 
+    private class CityOnlyAchievement : AAchievement
+    {
+        protected override string AchievementName { get { return "city-only"; } }
+        protected override bool LevelDependent { get { return true; } }
+        protected override int Level { get { return 1; } }
+        protected override void RegisterListeners() { }
+        protected override void UnregisterListeners() { }
+    }
+
+    [Theory]
+    [InlineData("City", true)]
+    [InlineData("Grass", false)]
+    public void LevelDependentAchievementStaysOnlyOnItsLevel(string level, bool stays)
+    {
+        TestGame.StartLevel(level);
+        CityOnlyAchievement achievement = null;
+        Engine.Setup(() => achievement = Build.Obj("Rules", null, 0, 0, 0).AddComponent<CityOnlyAchievement>());
+        Engine.Frame();
+        Engine.Frame();
+        Assert.Equal(stays, achievement != null);
+    }
+
     [Fact]
     public void MappingIgnoresCaseAndGivesZeroForUnknownNames()
     {

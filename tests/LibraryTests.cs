@@ -93,15 +93,16 @@ public class LibraryTests
         ScrollPanel panel = null;
         Engine.Setup(() => panel = ScrollPanelFactory.GetVerticalScrollPanelWithCamera(new Vector3(100, 0, -10), 20, 4, 5));
         Transform camera = panel.transform;
-        Assert.Equal(-5f, camera.position.y, 3);
+        // The camera shows the 5 units asked for, so it starts half of them below the top.
+        Assert.Equal(-2.5f, camera.position.y, 3);
         Assert.Equal(100f, camera.position.x, 3);
 
         Host.Mouse(160, 200, true);
-        Host.Mouse(160, 296, true);
-        Assert.True(camera.position.y < -5);
-        Host.Mouse(160, 296, false);
+        Host.Mouse(160, 392, true);
+        Assert.True(camera.position.y < -2.5f);
+        Host.Mouse(160, 392, false);
         Host.Wait(3);
-        Assert.Equal(-15f, camera.position.y, 1);
+        Assert.Equal(-17.5f, camera.position.y, 1);
 
         Host.Mouse(160, 400, true);
         Host.Mouse(160, 100, true);
@@ -112,9 +113,9 @@ public class LibraryTests
             Engine.Frame();
             farthest = Mathf.Max(farthest, camera.position.y);
         }
-        // Flung past its top, the list slows four times faster and stops within 4 units.
-        Assert.True(farthest < -5 + 4);
-        Assert.Equal(-5f, camera.position.y, 1);
+        // Flung past its top, the list slows four times faster and stops within 2 units.
+        Assert.True(farthest < -2.5f + 2);
+        Assert.Equal(-2.5f, camera.position.y, 1);
         Assert.Equal(100f, camera.position.x, 3);
     }
 

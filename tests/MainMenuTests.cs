@@ -146,6 +146,37 @@ public class MainMenuTests
     }
 
     [Fact]
+    public void StyleMenuRowsChooseTheTrailUnlessLocked()
+    {
+        TestGame.Start();
+        ProfileManager.GetCurrentProfile().SetProfileProperty("snake-trail", "fire");
+        Camera.main.transform.position = new Vector3(0, 1000, -10);
+        Engine.Setup(() =>
+        {
+            GameObject text = Build.Text("RowText", null, 0, -50, "").gameObject;
+            Build.Obj("Plane_Style_BodyStyle", null, 0, -50, 0, typeof(MeshRenderer));
+            Build.Obj("Plane_Style_TrailStyle", null, 0, -50, 0, typeof(MeshRenderer));
+            Camera scroll = Build.Cam("StyleScroll", null, new Vector3(520, 10, -3), 2.5f, 5);
+            scroll.transform.rotation = Quaternion.AngleAxis(90, Vector3.right);
+            GameObject root = Build.Obj("OldStyleMenu", null, 500, 0, 0);
+            root.AddComponent<StyleMenu>().Set("_scrollCamera", scroll).Set("_menuCamera", scroll)
+                .Set("_bodyHolder", Build.Obj("Bodies", root.transform, 0, 0, 0))
+                .Set("_trailHolder", Build.Obj("Trails", root.transform, 0, 0, 0))
+                .Set("_titleTextBlackPrefab", text).Set("_titleTextWhitePrefab", text);
+        });
+        Host.Wait(0.1f);
+        Assert.Equal("fire", ProfileManager.GetCurrentProfile().GetProfileProperty("snake-trail"));
+
+        // Rows lie 0.48 apart, seen from above: the first (green) and the last (smoke, locked).
+        Host.Mouse(160, 38, true);
+        Host.Mouse(160, 38, false);
+        Assert.Equal("green", ProfileManager.GetCurrentProfile().GetProfileProperty("snake-trail"));
+        Host.Mouse(160, 432, true);
+        Host.Mouse(160, 432, false);
+        Assert.Equal("green", ProfileManager.GetCurrentProfile().GetProfileProperty("snake-trail"));
+    }
+
+    [Fact]
     public void TutorialSlidesMoveAndPlayAndBackWork()
     {
         TestGame.Start();
