@@ -22,6 +22,7 @@ public abstract class ASnake : ACharacter
 	
 	private float _invincibilityTime;
 	private bool _frozen;
+	private int _freezes;
 	private bool _dying;
 	protected int _speedModifiers;
 	protected int _speedModsIncludingSlow;
@@ -312,6 +313,7 @@ public abstract class ASnake : ACharacter
 		PlayFrozenSound();
 
 		_frozen = true;
+		_freezes++;
 		// Invoke goes by name, so renaming Unfreeze silently stops the unfreeze.
 		Invoke("Unfreeze", time);
 		ApplyTemporarySkin("ice", time);
@@ -321,6 +323,8 @@ public abstract class ASnake : ACharacter
 	
 	private void Unfreeze() 
 	{
+		// Only the last of overlapping freezes to end lets the snake move again.
+		if (--_freezes > 0) return;
 		_frozen = false;
 		SpeedModified(_speedModsIncludingSlow);
 	}
@@ -334,7 +338,7 @@ public abstract class ASnake : ACharacter
 		BodyRenderer = filter.GetComponent<MeshRenderer>();
 		BodyRenderer.material = _bodyMaterial;
 
-		filter.mesh = new Mesh();
+		filter.mesh = mesh = new Mesh();
 	}
 	
 	private static GameObject _derez;

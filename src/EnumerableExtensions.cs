@@ -6,6 +6,11 @@ using System.Globalization;
 public static class EnumerableExtensions
 {
 	/// <summary>
+	/// One generator for every shuffle, so shuffles made close together still differ.
+	/// </summary>
+	private static readonly Random _random = new Random();
+
+	/// <summary>
 	/// <para>
 	/// Produces a randomly ordered sequence from <paramref name="source"/>. This method is implemented
 	/// using lazy evaluation and does not buffer the set. That means that it can be used to shuffle
@@ -30,24 +35,16 @@ public static class EnumerableExtensions
 	}
 
 	/// <summary>
-	/// Despite the summary, a non-IList source is fully buffered, so infinite sequences never
-	/// return. An IList source is shuffled in place as items are yielded, which changes the
-	/// caller's list.
+	/// Despite the summary, the source is fully buffered, so infinite sequences never return. The
+	/// copy is shuffled, so the caller's collection keeps its order.
 	/// </summary>
 	private static IEnumerable<T> ShuffleImpl<T>(IEnumerable<T> source)
 	{
-		// Count elements in source as it can be represented by IList<>
-		IList<T> list = source as IList<T>;
-		int count = 0;
+		// Buffer source sequence
+		IList<T> list = new List<T>(source);
+		int count = list.Count;
 
-		// Buffer source sequence if necessary
-		if (list == null)
-			list = new List<T>(source);
-		count = list.Count;
-
-		// A new time-seeded Random per call means two calls made very close together can produce
-		// the same order.
-		Random rnd = new Random();
+		Random rnd = _random;
 
 		// Return an element from source sequence at random
 		// Fisher & Yates shuffle
@@ -79,7 +76,7 @@ public static class EnumerableExtensions
 
 		#endregion
 
-		Random rnd = new Random();
+		Random rnd = _random;
 		T tmp;
 
 		for (int i = (source.Count - 1); i > 0; i--)
@@ -133,11 +130,13 @@ public static class EnumerableExtensions
 		}
 		
 		StringBuilder result = new StringBuilder();
+		bool first = true;
 		
 		foreach(var item in source)
 		{
 			// The delimiter goes only between items; an empty source gives an empty string.
-			if(result.Length > 0) result.Append(delimiter);
+			if(!first) result.Append(delimiter);
+			first = false;
 			result.Append(item);
 		}
 		

@@ -159,6 +159,21 @@ public class LevelTests
     }
 
     [Fact]
+    public void AFreezeHoldsUntilTheLongestOfOverlappingFreezesEnds()
+    {
+        Snake snake = TestGame.StartLevel();
+        TestGame.ClearLevel();
+        snake.Freeze(0.5f);
+        Host.Wait(0.2f);
+        snake.Freeze(2);
+        Vector3 held = snake.transform.position;
+        Host.Wait(1);
+        Assert.Equal(held, snake.transform.position);
+        Host.Wait(1.5f);
+        Assert.NotEqual(held, snake.transform.position);
+    }
+
+    [Fact]
     public void VintageCameraSwitchesSepiaAndNoiseOnFor4Seconds()
     {
         Snake snake = TestGame.StartLevel();

@@ -10,7 +10,9 @@ public class LibraryTests
     public void ShuffleKeepsEveryItemAndDelimitedStringJoins()
     {
         List<int> items = Enumerable.Range(0, 50).ToList();
-        Assert.Equal(Enumerable.Range(0, 50), items.AsEnumerable().Select(i => i).Shuffle().OrderBy(i => i));
+        Assert.Equal(Enumerable.Range(0, 50), items.Shuffle().OrderBy(i => i));
+        Assert.Equal(Enumerable.Range(0, 50), items);
+        Assert.Equal(Enumerable.Range(0, 50), items.AsReadOnly().Shuffle().OrderBy(i => i));
         items.ShuffleInPlace();
         Assert.Equal(Enumerable.Range(0, 50), items.OrderBy(i => i));
         Assert.Equal("1|2|3", new[] { 1, 2, 3 }.ToDelimitedString("|"));
