@@ -146,9 +146,7 @@ public abstract class ACharacter : MonoBehaviour, ICharacter
 
     protected Vector3 GetUnitVectorForDirection(MovementDirection direction)
     {
-        // Switches on NextDirection, not the argument; RaycastHead's call therefore also uses
-        // NextDirection, which equals Direction after Update sets it.
-        switch (NextDirection)
+        switch (direction)
         {
             case MovementDirection.Down:
                 return new Vector3(0, 0, -1);

@@ -94,9 +94,9 @@ public class AboutUsMenu : MonoBehaviour
         Transform trans = _menuCamera.transform;
         Vector3 camPos = trans.position;
 
-        // Smooth time 1.2 s, speed capped at 15 units/s, with a fixed delta of 0.2 per frame, so
-        // the slide runs faster on higher frame rates.
-        float newX = Mathf.SmoothDamp(camPos.x, this.targetX, ref this.yVelocity, 1.2f, 15, 0.2f);
+        // Smooth time 0.2 s, speed capped at 90 units/s, by the frame time, so the slide takes as
+        // long at any frame rate.
+        float newX = Mathf.SmoothDamp(camPos.x, this.targetX, ref this.yVelocity, 0.2f, 90, Time.deltaTime);
            
         // Snaps to the target within 0.1 to stop the easing's slow final approach.
         if (Mathf.Abs(newX - targetX) < 0.1f)

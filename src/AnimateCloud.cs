@@ -33,7 +33,7 @@ public class AnimateCloud : MonoBehaviour {
     private void Moving(){
 		// SmoothDamp eases x toward the target, capped at _cloudMoveSpeed units per second; y and
 		// z snap straight to the target's.
-		float newX=Mathf.SmoothDamp(transform.position.x,target.position.x,ref yVelocity ,smoothTime,_cloudMoveSpeed,1f);
+		float newX=Mathf.SmoothDamp(transform.position.x,target.position.x,ref yVelocity ,smoothTime,_cloudMoveSpeed,Time.deltaTime);
 		transform.position= new Vector3(newX,target.position.y,target.position.z);
 		// Positions are compared after rounding to whole units, so the cloud jumps back to start
 		// once within about half a unit of the target.

@@ -535,7 +535,7 @@ public class GameManager : MonoBehaviour
 
         this.Skin = ProfileManager.GetCurrentProfile().GetProfileProperty("snake-skin", "garden");
         this.Trail = ProfileManager.GetCurrentProfile().GetProfileProperty("snake-trail", "green");
-        GameManager.Level = LevelMapping.GetLevelName(0);
+        GameManager.Level = LevelMapping.GetLevelName(GameManager.LevelNumber);
         // Registers this instance before anything else can reach Instance during the level.
         GameManager.Instance = this;
         this.ResetData();

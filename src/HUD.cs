@@ -38,10 +38,11 @@ public class HUD : MonoBehaviour
     private float _scoreFlashTimer;
 
     /// <summary>
-    /// One velocity is shared by both shake animations, so when both run at once they disturb each
-    /// other's damping.
+    /// Each shake animation keeps its own velocity, so both can run at once.
     /// </summary>
     private float _yVelocity = 1f;
+
+    private float _multiplierVelocity = 1f;
 
     private float _multiplierIconTarget = 0.7f;
 
@@ -179,7 +180,7 @@ public class HUD : MonoBehaviour
     private void ShakeMultiplierIcon()
     {
         Vector3 vector = this._multiplierContainer.localScale;
-        float num = Mathf.SmoothDamp(vector.x, this._multiplierIconTarget, ref this._yVelocity, 0.5f, 0.01f, 1f);
+        float num = Mathf.SmoothDamp(vector.x, this._multiplierIconTarget, ref this._multiplierVelocity, 0.5f, 0.01f, 1f);
         if(Mathf.Abs(num - this._multiplierIconTarget) < 0.01f)
         {
             num = this._multiplierIconTarget;

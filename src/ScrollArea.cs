@@ -137,6 +137,8 @@ public class ScrollArea
     {
         // Example: normalized (0.5, 0) with a span of 20 wide scrolls 10 right from the left
         // limit.
+        // Relative y counts down from the top, so normalized y is turned over first.
+        normalizedScrollPos.y = 1f - normalizedScrollPos.y;
         SetRelativeScroll(Vector2.Scale(normalizedScrollPos, new Vector2(_right - _left, _top - _bottom)),
             moveImmediately);
     }

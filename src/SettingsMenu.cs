@@ -204,9 +204,9 @@ public class SettingsMenu : MonoBehaviour {
 		Transform cameraTransform = _menuCamera.transform;
 		Vector3 currentPosition = cameraTransform.position;
 
-		// SmoothDamp with 1.2s smooth time, capped at 15 units per second, and a fixed 0.2 step
-		// instead of Time.deltaTime, so speed depends on frame rate.
-		float newX = Mathf.SmoothDamp(currentPosition.x, targetX, ref yVelocity, 1.2f, 15f, 0.2f);
+		// SmoothDamp with 0.2s smooth time, capped at 90 units per second, and Time.deltaTime, so
+		// speed does not depend on frame rate.
+		float newX = Mathf.SmoothDamp(currentPosition.x, targetX, ref yVelocity, 0.2f, 90f, Time.deltaTime);
 		
 		
 		// Within 0.1 units the camera snaps to the target and stops, since SmoothDamp only

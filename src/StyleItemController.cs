@@ -390,9 +390,9 @@ public class StyleItemController : MonoBehaviour
 	public void MovingMenu() {
 		Transform camTransform = _menuCamera.transform;
 		Vector3 camPos = camTransform.position;
-		// SmoothDamp with 1.2 s smooth time, top speed 15 units/s and a fixed 0.2 step, so speed
+		// SmoothDamp with 0.2 s smooth time, top speed 90 units/s and the frame time, so speed
 		// does not depend on frame rate.
-		float xPos = Mathf.SmoothDamp(camPos.x, targetX, ref yVelocity, 1.2F, 15F, 0.2F);
+		float xPos = Mathf.SmoothDamp(camPos.x, targetX, ref yVelocity, 0.2F, 90F, Time.deltaTime);
 		// Snaps to the target within 0.1 units, ending the move and enabling the style camera only
 		// when showing.
 		if(Mathf.Abs(xPos - targetX ) < 0.1f ){

@@ -567,9 +567,9 @@ public class StyleMenu : MonoBehaviour
 		Transform self = _menuCamera.transform;
 		Vector3 pos = self.position;
 		
-		// Smooth time 1.2 s, top speed 15 units/s, and a fixed 0.2 s step in place of the frame
-		// time, so the slide speed is fixed per frame rather than per second.
-		float newX = Mathf.SmoothDamp(pos.x, targetX, ref yVelocity, 1.2F, 15, 0.2F);
+		// Smooth time 0.2 s, top speed 90 units/s, and the frame time, so the slide speed is fixed
+		// per second rather than per frame.
+		float newX = Mathf.SmoothDamp(pos.x, targetX, ref yVelocity, 0.2F, 90, Time.deltaTime);
 		
 		// Snaps to the target within 0.1 units, because SmoothDamp only comes near the target and
 		// would keep _moving true far longer.

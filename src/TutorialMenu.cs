@@ -167,7 +167,7 @@ public class TutorialMenu : MonoBehaviour {
 		Transform self = _menuCamera.transform;
 		Vector3 pos = self.position;
 		
-		float newX = Mathf.SmoothDamp(pos.x, targetX, ref yVelocity, 1.2F, 15, 0.2F);
+		float newX = Mathf.SmoothDamp(pos.x, targetX, ref yVelocity, 0.2F, 90, Time.deltaTime);
 		
 		if (Mathf.Abs(newX - targetX) < 0.1f)
 		{

@@ -260,7 +260,7 @@ public class MainMenuTests
         Transform cloud = GameObject.Find("Cloud").transform;
         float farthest = cloud.position.x;
         bool restarted = false;
-        for (int i = 0; i < 60; i++)
+        for (int i = 0; i < 450; i++)
         {
             float before = cloud.position.x;
             Engine.Frame();
