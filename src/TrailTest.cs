@@ -11,9 +11,8 @@ public class TrailTest : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// Debug input: S shifts the rigidbody's transform by the current x and z plus a small
-		// upward step.
+		// Debug input: S shifts the rigidbody's transform a small step upward.
 		if (Input.GetKeyDown(KeyCode.S))
-			rigidbody.transform.position += new Vector3(transform.position.x, 5f*Time.deltaTime, transform.position.z);
+			rigidbody.transform.position += new Vector3(0f, 5f*Time.deltaTime, 0f);
 	}
 }
