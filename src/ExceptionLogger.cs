@@ -12,6 +12,11 @@ public class ExceptionLogger : MonoBehaviour
 		Application.RegisterLogCallback(OnLogCallback);
 	}
 
+	void OnDestroy()
+	{
+		Application.RegisterLogCallback(null);
+	}
+
 	void OnLogCallback(string condition, string stackTrace, LogType type)
 	{
 		InfoRenderer.AddInfo(condition);

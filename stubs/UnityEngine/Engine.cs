@@ -428,6 +428,8 @@ namespace UnityEngine
                 mb._enableSent = false;
                 Send(mb, "OnDisable");
             }
+            if (mb != null && mb._awake)
+                Send(mb, "OnDestroy");
             c._destroyed = true;
             _routines.RemoveAll(r => r.Owner == c);
             _invokes.RemoveAll(i => i.Target == c);
